@@ -3,7 +3,6 @@ using UnityEngine;
 using System; 
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary; 
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Single scene-wide game state holder; every other script reads and writes these fields through
