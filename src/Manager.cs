@@ -209,11 +209,10 @@ public void Load()
             // The binder limits deserialization to PlayerData and throws on any other type name in
             // the file.
             bf.Binder = new PlayerDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath +
+            using FileStream file = File.Open(Application.persistentDataPath +
                                           "/player.sav", FileMode.Open);
             PlayerData data = bf.Deserialize(file) as PlayerData;
 
-            file.Close();
             return data.stats;
         }
         else
@@ -229,11 +228,10 @@ public void Load()
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new PlayerDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath +
+            using FileStream file = File.Open(Application.persistentDataPath +
                                           "/player.sav", FileMode.Open);
             PlayerData data = bf.Deserialize(file) as PlayerData;
 
-            file.Close();
             return data.timeSave;
         }
         else
@@ -251,11 +249,10 @@ public void Load()
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new PlayerDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath +
+            using FileStream file = File.Open(Application.persistentDataPath +
                                           "/player.sav", FileMode.Open);
             PlayerData data = bf.Deserialize(file) as PlayerData;
 
-            file.Close();
             return data.floatStats;
         }
          else

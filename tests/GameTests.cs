@@ -74,8 +74,16 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void SaveHoldingAnotherTypeIsRefused()
+    public void DamagedOrForeignSaveIsRefusedAndTheFileStaysFree()
     {
+        byte[] save = File.ReadAllBytes(folder + "/player.sav");
+        File.WriteAllBytes(folder + "/player.sav", save[..(save.Length / 2)]);
+        Assert.Throws<SerializationException>(() => m.Load());
+        Assert.Throws<SerializationException>(() => m.LoadManagerInt());
+        Assert.Throws<SerializationException>(() => m.LoadManagerFloat());
+        m.money = 9;
+        m.Save();
+        Assert.Equal(9, m.LoadManagerInt()[3]);
         using (FileStream file = File.Create(folder + "/player.sav"))
         {
             new BinaryFormatter().Serialize(file, new List<int>());
