@@ -152,7 +152,7 @@ public class GameTests : IDisposable
         Host.Run(0.1);
         Assert.Equal(0, m.houseLevel);
         Assert.InRange(int.Parse(Building.instance.houseTimeText.text), 58, 60);
-        m.timeWhenClickedHouse -= 60;
+        m.timeWhenClickedHouse -= BuildingTimeManager.instance.buildTime;
         Host.Run(0.1);
         Assert.Equal((1, 0, ""), (m.houseLevel, m.isBuildingHouse, Building.instance.houseTimeText.text));
         Assert.True(shop.houseBuildButton.interactable);
@@ -169,7 +169,7 @@ public class GameTests : IDisposable
         shop.BuyBuilding(1000, 0, 0, 5);
         Assert.False(shop.tavernBuildButton.interactable);
         Assert.False(Building.instance.tavern.activeSelf);
-        m.timeWhenClickedTavern -= 60;
+        m.timeWhenClickedTavern -= BuildingTimeManagerTavern.instance.buildTime;
         Host.Run(0.1);
         Assert.Equal((1, 0), (m.tavernLevel, m.isBuildingTavern));
         Assert.True(shop.tavernBuildButton.interactable);
